@@ -41,14 +41,11 @@ namespace AuctionManagerResources
 
         public static Int32 StockCount(String pn, DataTable stock, Int32 stock_count_check_method, Boolean adj_for_sell_q)
         {
-            String where = null;
-            Int32 i;
-            DataRow[] rows = null;
             // Spaces are removed before splitting, so "A1, B2" and "A1,B2" select the same parts;
             // an empty pn still yields one empty entry.
             String[] pns = pn.Replace(" ", "").Split(',');
 
-            where = "";
+            String where = "";
             for (Int32 j = 0; j < pns.Length; j++)
             {
                 if (j > 0)
@@ -58,12 +55,12 @@ namespace AuctionManagerResources
                 where += "(PartNumber = '" + EscapeFilterValue(pns[j]) + "')";
             }
 
-            i = 0;
+            Int32 i = 0;
             // The split always yields at least one entry, so where is never empty here and this
             // test is always true.
             if (where.Length > 0)
             {
-                rows = stock.Select(where);
+                DataRow[] rows = stock.Select(where);
                 // When no part number matches exactly, the lookup falls back to a substring match,
                 // so "AB1" can pick up "XAB12" and every other part containing it.
                 if (rows.Length == 0)
@@ -129,12 +126,9 @@ namespace AuctionManagerResources
 
         public static Int32 StockMin(String pn, DataTable stock, Int32 stock_count_check_method)
         {
-            DataRow[] rows = null;
-            Int32 i;
-            String where = null;
             String[] pns = pn.Replace(" ", "").Split(',');
 
-            where = "";
+            String where = "";
             for (Int32 j = 0; j < pns.Length; j++)
             {
                 if (j > 0)
@@ -144,10 +138,10 @@ namespace AuctionManagerResources
                 where += "(PartNumber LIKE '*" + EscapeLikeValue(pns[j]) + "*')";
             }
 
-            i = 0;
+            Int32 i = 0;
             if (where.Length > 0)
             {
-                rows = stock.Select(where);
+                DataRow[] rows = stock.Select(where);
                 if (rows.Length > 0)
                 {
                     if (stock_count_check_method == 0)
@@ -181,11 +175,9 @@ namespace AuctionManagerResources
 
         public static Boolean StockLowCheck(String pn, DataTable stock, Int32 stock_count_check_method)
         {
-            String where = null;
-            DataRow[] rows = null;
             String[] pns = pn.Replace(" ", "").Split(',');
 
-            where = "";
+            String where = "";
             for (Int32 j = 0; j < pns.Length; j++)
             {
                 if (j > 0)
@@ -194,7 +186,7 @@ namespace AuctionManagerResources
                 }
                 where += "(PartNumber = '" + EscapeFilterValue(pns[j]) + "')";
             }
-            rows = stock.Select(where);
+            DataRow[] rows = stock.Select(where);
             if (rows.Length > 0)
             {
                 Int32 i = 0;
@@ -250,14 +242,12 @@ namespace AuctionManagerResources
 
         public static Boolean AuctionStockLowCheck(Int32 aID, DataTable auctionParts, DataTable stock, Int32 stock_count_check_method)
         {
-            String partIDs = null;
-            DataRow[] rows = null;
             // aID is an Int32, so concatenating it into the filter cannot inject filter syntax.
-            rows = auctionParts.Select("AuctionID = " + aID);
+            DataRow[] rows = auctionParts.Select("AuctionID = " + aID);
 
             // Starting the list with -1 keeps the IN clause valid when the auction has no parts;
             // it only matches a stock row whose ID is -1.
-            partIDs = "-1";
+            String partIDs = "-1";
             for (Int32 j = 0; j < rows.Length; j++)
             {
                 partIDs += "," + rows[j]["PartID"];
